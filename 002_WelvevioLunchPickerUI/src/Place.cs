@@ -54,6 +54,21 @@ namespace Welvevio.LunchPicker.UI{
         }
 
         /// <summary>
+        /// Two places are equal when they have the same name.
+        /// </summary>
+        public override bool Equals(object obj){
+            Place p = obj as Place;
+            return p != null && _name == p._name;
+        }
+
+        /// <summary>
+        /// Returns a hash code that matches Equals.
+        /// </summary>
+        public override int GetHashCode(){
+            return _name.GetHashCode();
+        }
+
+        /// <summary>
         /// Creates a new place
         /// </summary>
         public Place(string data)
