@@ -14,6 +14,8 @@ namespace Welvevio.Tests
             Assert.Equal("first text", EncryptedIO.ReadData("test1.dat"));
             Assert.Equal("second|text^", EncryptedIO.ReadData("test2.dat"));
             Assert.Equal("", EncryptedIO.ReadData("never-written.dat"));
+            EncryptedIO.WriteData("test3.dat", "Café Zoë");
+            Assert.Equal("Café Zoë", EncryptedIO.ReadData("test3.dat"));
         }
 
         [Fact]
@@ -22,6 +24,7 @@ namespace Welvevio.Tests
             byte[] encrypted = EncryptedIO.Encrypt("Lunch at noon");
             Assert.NotEqual(EncryptedIO.Encoding.GetBytes("Lunch at noon"), encrypted);
             Assert.Equal("Lunch at noon", EncryptedIO.Decrypt(encrypted));
+            Assert.Equal("Crème", EncryptedIO.Decrypt(EncryptedIO.Encrypt("Crème")));
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace Welvevio.CryptIO
         {
             get
             {
-                return new ASCIIEncoding();
+                return new UTF8Encoding();
             }
         }
         private static bool FileExists(IsolatedStorageFile isoStore, string filename)
@@ -46,23 +46,26 @@ namespace Welvevio.CryptIO
         /// </summary>
         public static string ReadData(string filename)
         {
-            var storage = GetIsoStore();
+            using (var storage = GetIsoStore())
+            {
+                if (!FileExists(storage, filename))
+                    return string.Empty;
 
-            if (!FileExists(storage, filename))
-                return string.Empty;
+                var cryptProvider = new RC2CryptoServiceProvider();
+                var decryptor = cryptProvider.CreateDecryptor(key, iv);
 
-            var cryptProvider = new RC2CryptoServiceProvider();
-            var decryptor = cryptProvider.CreateDecryptor(key, iv);
+                using (var stream = new IsolatedStorageFileStream(filename, FileMode.Open, storage))
+                {
+                    var cryptstream = new CryptoStream(stream, decryptor, CryptoStreamMode.Read);
 
-            var stream = new IsolatedStorageFileStream(filename, FileMode.Open, storage);
-            var cryptstream = new CryptoStream(stream, decryptor, CryptoStreamMode.Read);
+                    var reader = new StreamReader(cryptstream);
+                    string data = reader.ReadToEnd();
+                    reader.Close();
+                    cryptstream.Close();
 
-            var reader = new StreamReader(cryptstream);
-            string data = reader.ReadToEnd();
-            reader.Close();
-            cryptstream.Close();
-
-            return data;
+                    return data;
+                }
+            }
         }
 
         /// <summary>
@@ -70,17 +73,20 @@ namespace Welvevio.CryptIO
         /// </summary>
         public static void WriteData(string filename, string data)
         {
-            var storage = GetIsoStore();
+            using (var storage = GetIsoStore())
+            {
+                var cryptProvider = new RC2CryptoServiceProvider();
+                var encryptor = cryptProvider.CreateEncryptor(key, iv);
 
-            var cryptProvider = new RC2CryptoServiceProvider();
-            var encryptor = cryptProvider.CreateEncryptor(key, iv);
+                using (var stream = new IsolatedStorageFileStream(filename, FileMode.Create, storage))
+                {
+                    var crypStream = new CryptoStream(stream, encryptor, CryptoStreamMode.Write);
 
-            var stream = new IsolatedStorageFileStream(filename, FileMode.Create, storage);
-            var crypStream = new CryptoStream(stream, encryptor, CryptoStreamMode.Write);
-
-            var bytes = Encoding.GetBytes(data);
-            crypStream.Write(bytes, 0, bytes.Length);
-            crypStream.Close();
+                    var bytes = Encoding.GetBytes(data);
+                    crypStream.Write(bytes, 0, bytes.Length);
+                    crypStream.Close();
+                }
+            }
         }
 
         public static byte[] Encrypt(string value)
