@@ -28,8 +28,7 @@ namespace Welvevio.CryptIO
         }
         private static bool FileExists(IsolatedStorageFile isoStore, string filename)
         {
-            var f = isoStore.GetFileNames(filename);
-            return f.Length > 0;
+            return isoStore.GetFileNames(filename).Length > 0;
         }
 
         private static IsolatedStorageFile GetIsoStore()
@@ -56,12 +55,12 @@ namespace Welvevio.CryptIO
 
                 using (var stream = new IsolatedStorageFileStream(filename, FileMode.Open, storage))
                 {
-                    var cryptstream = new CryptoStream(stream, decryptor, CryptoStreamMode.Read);
+                    var cryptStream = new CryptoStream(stream, decryptor, CryptoStreamMode.Read);
 
-                    var reader = new StreamReader(cryptstream);
+                    var reader = new StreamReader(cryptStream);
                     string data = reader.ReadToEnd();
                     reader.Close();
-                    cryptstream.Close();
+                    cryptStream.Close();
 
                     return data;
                 }
@@ -80,11 +79,11 @@ namespace Welvevio.CryptIO
 
                 using (var stream = new IsolatedStorageFileStream(filename, FileMode.Create, storage))
                 {
-                    var crypStream = new CryptoStream(stream, encryptor, CryptoStreamMode.Write);
+                    var cryptStream = new CryptoStream(stream, encryptor, CryptoStreamMode.Write);
 
                     var bytes = Encoding.GetBytes(data);
-                    crypStream.Write(bytes, 0, bytes.Length);
-                    crypStream.Close();
+                    cryptStream.Write(bytes, 0, bytes.Length);
+                    cryptStream.Close();
                 }
             }
         }
@@ -135,8 +134,7 @@ namespace Welvevio.CryptIO
             var data = new byte[s.Length / 2];
             for (int i = 0; i < s.Length / 2; i++)
             {
-                var value = byte.Parse(s.Substring(2 * i, 2), System.Globalization.NumberStyles.HexNumber);
-                data[i] = value;
+                data[i] = byte.Parse(s.Substring(2 * i, 2), System.Globalization.NumberStyles.HexNumber);
             }
             return data;
         }

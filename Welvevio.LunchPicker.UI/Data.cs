@@ -26,7 +26,7 @@ namespace Welvevio.LunchPicker.UI
                 if (places[i].Length > 0)
                 {
                     Place p = new Place(places[i]);
-                    // Duplicate detection relies on Place's equality; per the stated rule, a
+                    // Duplicate detection relies on Place's equality; a
                     // repeated restaurant name aborts the load after Places has already been
                     // cleared and partly refilled.
                     if (frmMain.Places.Contains(p))
